@@ -1,4 +1,3 @@
-using SoundManager;
 using UnityEngine;
 
 public class SoundManager_tuto : MonoBehaviour

@@ -1,0 +1,405 @@
+// Stand-in for Google Play Games: sign-in, achievements, leaderboards and saved games kept in memory; no server.
+using System;
+using System.Collections.Generic;
+using GooglePlayGames.BasicApi;
+using GooglePlayGames.BasicApi.SavedGame;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+
+namespace GooglePlayGames.BasicApi
+{
+    public enum DataSource
+    {
+        ReadCacheOrNetwork,
+        ReadNetworkOnly
+    }
+
+    public class PlayGamesClientConfiguration
+    {
+        private PlayGamesClientConfiguration(bool savedGames)
+        {
+            SavedGamesEnabled = savedGames;
+        }
+
+        internal bool SavedGamesEnabled { get; private set; }
+
+        public class Builder
+        {
+            private bool m_savedGames;
+
+            public Builder EnableSavedGames()
+            {
+                m_savedGames = true;
+                return this;
+            }
+
+            public PlayGamesClientConfiguration Build()
+            {
+                return new PlayGamesClientConfiguration(m_savedGames);
+            }
+        }
+    }
+}
+
+namespace GooglePlayGames.BasicApi.SavedGame
+{
+    public enum ConflictResolutionStrategy
+    {
+        UseLongestPlaytime,
+        UseOriginal,
+        UseUnmerged,
+        UseMostRecentlySaved
+    }
+
+    public enum SavedGameRequestStatus
+    {
+        Success,
+        TimeoutError,
+        InternalError,
+        AuthenticationError,
+        BadInputError
+    }
+
+    public interface ISavedGameMetadata
+    {
+        bool IsOpen { get; }
+        string Filename { get; }
+        string Description { get; }
+        TimeSpan TotalTimePlayed { get; }
+        DateTime LastModifiedTimestamp { get; }
+    }
+
+    public struct SavedGameMetadataUpdate
+    {
+        private SavedGameMetadataUpdate(string description, TimeSpan? playedTime)
+        {
+            UpdatedDescription = description;
+            UpdatedPlayedTime = playedTime;
+        }
+
+        public string UpdatedDescription { get; }
+        public TimeSpan? UpdatedPlayedTime { get; }
+
+        public class Builder
+        {
+            private string m_description;
+            private TimeSpan? m_playedTime;
+
+            public Builder WithUpdatedDescription(string description)
+            {
+                m_description = description;
+                return this;
+            }
+
+            public Builder WithUpdatedPlayedTime(TimeSpan playedTime)
+            {
+                m_playedTime = playedTime;
+                return this;
+            }
+
+            public SavedGameMetadataUpdate Build()
+            {
+                return new SavedGameMetadataUpdate(m_description, m_playedTime);
+            }
+        }
+    }
+
+    public interface ISavedGameClient
+    {
+        void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy,
+            Action<SavedGameRequestStatus, ISavedGameMetadata> callback);
+        void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata, byte[] updatedBinaryData,
+            Action<SavedGameRequestStatus, ISavedGameMetadata> callback);
+        void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback);
+    }
+}
+
+namespace GooglePlayGames
+{
+    public class PlayGamesPlatform : ISocialPlatform
+    {
+        public const string PlayerId = "g07310000000000000001";
+
+        // Test hooks.
+        public static bool SignInFails;
+        public readonly Dictionary<string, double> Achievements = new Dictionary<string, double>();
+        public readonly Dictionary<string, long> Scores = new Dictionary<string, long>();
+        public int AchievementsUIShown;
+        public int LeaderboardUIShown;
+
+        public static bool DebugLogEnabled;
+
+        private static PlayGamesPlatform s_instance;
+
+        private readonly PlayGamesLocalUser m_localUser;
+        private readonly MemorySavedGameClient m_savedGame;
+        private bool m_authenticated;
+
+        private PlayGamesPlatform()
+        {
+            m_localUser = new PlayGamesLocalUser(this);
+            m_savedGame = new MemorySavedGameClient(this);
+        }
+
+        public static PlayGamesPlatform Instance
+        {
+            get
+            {
+                if (s_instance == null)
+                {
+                    s_instance = new PlayGamesPlatform();
+                }
+                return s_instance;
+            }
+        }
+
+        public ILocalUser localUser { get { return m_localUser; } }
+
+        public ISavedGameClient SavedGame { get { return m_savedGame; } }
+
+        public static void InitializeInstance(PlayGamesClientConfiguration configuration)
+        {
+            s_instance = s_instance ?? new PlayGamesPlatform();
+        }
+
+        public static PlayGamesPlatform Activate()
+        {
+            Social.Active = Instance;
+            return Instance;
+        }
+
+        // Signs out, clears achievements, scores, UI counts and the saved games, and gives Social back its local platform.
+        public static void Reset()
+        {
+            SignInFails = false;
+            DebugLogEnabled = false;
+            MemorySavedGameClient.Clear();
+            if (s_instance == null)
+            {
+                return;
+            }
+            if (Social.Active == s_instance)
+            {
+                Social.Active = null;
+            }
+            s_instance.m_authenticated = false;
+            s_instance.Achievements.Clear();
+            s_instance.Scores.Clear();
+            s_instance.AchievementsUIShown = 0;
+            s_instance.LeaderboardUIShown = 0;
+        }
+
+        public bool IsAuthenticated()
+        {
+            return m_authenticated;
+        }
+
+        public void Authenticate(Action<bool> callback)
+        {
+            m_authenticated = !SignInFails;
+            if (DebugLogEnabled)
+            {
+                Debug.Log(m_authenticated ? "Play Games: signed in as " + PlayerId : "Play Games: sign-in failed");
+            }
+            if (callback != null)
+            {
+                callback(m_authenticated);
+            }
+        }
+
+        public void Authenticate(ILocalUser user, Action<bool> callback)
+        {
+            Authenticate(callback);
+        }
+
+        public void SignOut()
+        {
+            m_authenticated = false;
+        }
+
+        public void ReportProgress(string achievementID, double progress, Action<bool> callback)
+        {
+            bool ok = m_authenticated && !string.IsNullOrEmpty(achievementID);
+            if (ok)
+            {
+                double old;
+                Achievements[achievementID] = Achievements.TryGetValue(achievementID, out old) ? Math.Max(old, progress) : progress;
+            }
+            if (callback != null)
+            {
+                callback(ok);
+            }
+        }
+
+        public void ReportScore(long score, string board, Action<bool> callback)
+        {
+            bool ok = m_authenticated && !string.IsNullOrEmpty(board);
+            if (ok)
+            {
+                long old;
+                Scores[board] = Scores.TryGetValue(board, out old) ? Math.Max(old, score) : score;
+            }
+            if (callback != null)
+            {
+                callback(ok);
+            }
+        }
+
+        public void ShowAchievementsUI()
+        {
+            if (m_authenticated)
+            {
+                AchievementsUIShown++;
+            }
+        }
+
+        public void ShowLeaderboardUI()
+        {
+            if (m_authenticated)
+            {
+                LeaderboardUIShown++;
+            }
+        }
+
+        private class PlayGamesLocalUser : ILocalUser
+        {
+            private readonly PlayGamesPlatform m_platform;
+
+            public PlayGamesLocalUser(PlayGamesPlatform platform)
+            {
+                m_platform = platform;
+            }
+
+            public bool authenticated { get { return m_platform.IsAuthenticated(); } }
+            public string id { get { return authenticated ? PlayerId : string.Empty; } }
+            public string userName { get { return authenticated ? "Player" : string.Empty; } }
+
+            public void Authenticate(Action<bool> callback)
+            {
+                m_platform.Authenticate(callback);
+            }
+        }
+
+        private class SavedGameMetadata : ISavedGameMetadata
+        {
+            public bool IsOpen { get; set; }
+            public string Filename { get; set; }
+            public string Description { get; set; }
+            public TimeSpan TotalTimePlayed { get; set; }
+            public DateTime LastModifiedTimestamp { get; set; }
+        }
+
+        private class CloudSave
+        {
+            public byte[] Data;
+            public string Description;
+            public TimeSpan TotalTimePlayed;
+            public DateTime LastModifiedTimestamp;
+        }
+
+        // The "cloud": committed games by file name, for the whole process.
+        private class MemorySavedGameClient : ISavedGameClient
+        {
+            private static readonly Dictionary<string, CloudSave> s_cloud = new Dictionary<string, CloudSave>();
+
+            private readonly PlayGamesPlatform m_platform;
+
+            public MemorySavedGameClient(PlayGamesPlatform platform)
+            {
+                m_platform = platform;
+            }
+
+            public static void Clear()
+            {
+                s_cloud.Clear();
+            }
+
+            public void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy,
+                Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
+            {
+                if (callback == null)
+                {
+                    throw new ArgumentNullException("callback");
+                }
+                if (!m_platform.m_authenticated)
+                {
+                    callback(SavedGameRequestStatus.AuthenticationError, null);
+                    return;
+                }
+                if (string.IsNullOrEmpty(filename))
+                {
+                    callback(SavedGameRequestStatus.BadInputError, null);
+                    return;
+                }
+                SavedGameMetadata metadata = new SavedGameMetadata { IsOpen = true, Filename = filename, Description = string.Empty };
+                CloudSave game;
+                if (s_cloud.TryGetValue(filename, out game))
+                {
+                    metadata.Description = game.Description;
+                    metadata.TotalTimePlayed = game.TotalTimePlayed;
+                    metadata.LastModifiedTimestamp = game.LastModifiedTimestamp;
+                }
+                callback(SavedGameRequestStatus.Success, metadata);
+            }
+
+            public void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata, byte[] updatedBinaryData,
+                Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
+            {
+                if (callback == null)
+                {
+                    throw new ArgumentNullException("callback");
+                }
+                SavedGameMetadata open = metadata as SavedGameMetadata;
+                if (!m_platform.m_authenticated)
+                {
+                    callback(SavedGameRequestStatus.AuthenticationError, metadata);
+                    return;
+                }
+                if (open == null || !open.IsOpen || updatedBinaryData == null)
+                {
+                    callback(SavedGameRequestStatus.BadInputError, metadata);
+                    return;
+                }
+                CloudSave old;
+                s_cloud.TryGetValue(open.Filename, out old);
+                CloudSave game = new CloudSave
+                {
+                    Data = (byte[])updatedBinaryData.Clone(),
+                    Description = updateForMetadata.UpdatedDescription ?? (old != null ? old.Description : string.Empty),
+                    TotalTimePlayed = updateForMetadata.UpdatedPlayedTime ?? (old != null ? old.TotalTimePlayed : TimeSpan.Zero),
+                    LastModifiedTimestamp = DateTime.Now
+                };
+                s_cloud[open.Filename] = game;
+                open.IsOpen = false;
+                callback(SavedGameRequestStatus.Success, new SavedGameMetadata
+                {
+                    Filename = open.Filename,
+                    Description = game.Description,
+                    TotalTimePlayed = game.TotalTimePlayed,
+                    LastModifiedTimestamp = game.LastModifiedTimestamp
+                });
+            }
+
+            public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback)
+            {
+                if (completedCallback == null)
+                {
+                    throw new ArgumentNullException("completedCallback");
+                }
+                SavedGameMetadata open = metadata as SavedGameMetadata;
+                if (!m_platform.m_authenticated)
+                {
+                    completedCallback(SavedGameRequestStatus.AuthenticationError, null);
+                    return;
+                }
+                CloudSave game;
+                if (open == null || !open.IsOpen || !s_cloud.TryGetValue(open.Filename, out game))
+                {
+                    completedCallback(SavedGameRequestStatus.BadInputError, null);
+                    return;
+                }
+                completedCallback(SavedGameRequestStatus.Success, (byte[])game.Data.Clone());
+            }
+        }
+    }
+}

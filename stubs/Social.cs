@@ -1,0 +1,142 @@
+// Stand-in for Unity's social API (UnityEngine.Social, UnityEngine.SocialPlatforms): forwards to the active platform; the default one is local and in memory.
+using System;
+using System.Collections.Generic;
+using UnityEngine.SocialPlatforms;
+using UnityEngine.SocialPlatforms.Impl;
+
+namespace UnityEngine.SocialPlatforms
+{
+    public interface ILocalUser
+    {
+        bool authenticated { get; }
+        string id { get; }
+        string userName { get; }
+        void Authenticate(Action<bool> callback);
+    }
+
+    public interface ISocialPlatform
+    {
+        ILocalUser localUser { get; }
+        void Authenticate(ILocalUser user, Action<bool> callback);
+        void ReportProgress(string achievementID, double progress, Action<bool> callback);
+        void ReportScore(long score, string board, Action<bool> callback);
+        void ShowAchievementsUI();
+        void ShowLeaderboardUI();
+    }
+}
+
+namespace UnityEngine.SocialPlatforms.Impl
+{
+    public class LocalUser : ILocalUser
+    {
+        private readonly LocalPlatform m_platform;
+
+        public LocalUser(LocalPlatform platform)
+        {
+            m_platform = platform;
+        }
+
+        public bool authenticated { get; internal set; }
+        public string id { get { return authenticated ? "0" : string.Empty; } }
+        public string userName { get { return authenticated ? "Local User" : string.Empty; } }
+
+        public void Authenticate(Action<bool> callback)
+        {
+            m_platform.Authenticate(this, callback);
+        }
+    }
+
+    public class LocalPlatform : ISocialPlatform
+    {
+        private readonly LocalUser m_localUser;
+
+        public readonly Dictionary<string, double> Achievements = new Dictionary<string, double>();
+        public readonly Dictionary<string, long> Scores = new Dictionary<string, long>();
+
+        public LocalPlatform()
+        {
+            m_localUser = new LocalUser(this);
+        }
+
+        public ILocalUser localUser { get { return m_localUser; } }
+
+        public void Authenticate(ILocalUser user, Action<bool> callback)
+        {
+            m_localUser.authenticated = true;
+            if (callback != null)
+            {
+                callback(true);
+            }
+        }
+
+        public void ReportProgress(string achievementID, double progress, Action<bool> callback)
+        {
+            bool ok = m_localUser.authenticated && !string.IsNullOrEmpty(achievementID);
+            if (ok)
+            {
+                double old;
+                Achievements[achievementID] = Achievements.TryGetValue(achievementID, out old) ? Math.Max(old, progress) : progress;
+            }
+            if (callback != null)
+            {
+                callback(ok);
+            }
+        }
+
+        public void ReportScore(long score, string board, Action<bool> callback)
+        {
+            bool ok = m_localUser.authenticated && !string.IsNullOrEmpty(board);
+            if (ok)
+            {
+                long old;
+                Scores[board] = Scores.TryGetValue(board, out old) ? Math.Max(old, score) : score;
+            }
+            if (callback != null)
+            {
+                callback(ok);
+            }
+        }
+
+        public void ShowAchievementsUI()
+        {
+        }
+
+        public void ShowLeaderboardUI()
+        {
+        }
+    }
+}
+
+namespace UnityEngine
+{
+    public static class Social
+    {
+        private static ISocialPlatform s_active;
+
+        // Setting null brings back a fresh local platform.
+        public static ISocialPlatform Active
+        {
+            get
+            {
+                if (s_active == null)
+                {
+                    s_active = new LocalPlatform();
+                }
+                return s_active;
+            }
+            set { s_active = value; }
+        }
+
+        public static ILocalUser localUser { get { return Active.localUser; } }
+
+        public static void ShowAchievementsUI()
+        {
+            Active.ShowAchievementsUI();
+        }
+
+        public static void ShowLeaderboardUI()
+        {
+            Active.ShowLeaderboardUI();
+        }
+    }
+}
