@@ -167,6 +167,9 @@ public class MapManager : MonoBehaviour
         // Computes which lanes are open and which are forced straight for the next step, from the
         // pieces just placed.
         Road_lineCheck();
+        GameManager.instance.triggerCreate(m_bLineOnOff[0], 0);
+        GameManager.instance.triggerCreate(m_bLineOnOff[1], 1);
+        GameManager.instance.triggerCreate(m_bLineOnOff[2], 2);
     }
 
     /// <summary>
