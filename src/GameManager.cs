@@ -1232,7 +1232,7 @@ public class GameManager : MonoBehaviour {
         }
         else {
             // Editor and desktop path. Arrow keys stand in for the gyro.
-            m_gameAngle = m_wind + m_rotate;
+            m_gameAngle = m_wind;
 
             if (Input.GetKey(KeyCode.LeftArrow)) {
                 m_rotate += Time.deltaTime * 5f;
@@ -1249,8 +1249,6 @@ public class GameManager : MonoBehaviour {
                 }
             }
 
-            // m_rotate is added a second time here on top of the wind. The keyboard lean counts
-            // twice.
             m_gameAngle = m_gameAngle + m_rotate;
 
             if (m_gameAngle > m_MaxTiltAngle) {

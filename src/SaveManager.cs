@@ -138,6 +138,7 @@ public class SaveManager : MonoBehaviour
         m_playerGameData.statsdata.stats[6] += add_data.stats[6];
         m_playerGameData.statsdata.stats[7] += add_data.stats[7];
         m_playerGameData.statsdata.stats[8] += add_data.stats[8];
+        m_playerGameData.statsdata.stats[9] += add_data.stats[9];
         m_playerGameData.statsdata.stats[10] += add_data.stats[10];
         m_playerGameData.statsdata.stats[11] += add_data.stats[11];
         m_playerGameData.statsdata.stats[12] += add_data.stats[12];

@@ -88,10 +88,10 @@ public class ScoreBoardManager : MonoBehaviour
         stats.stats[5] * m_iScoreStop + stats.stats[6] * m_iScoreStop + stats.stats[7] * m_iScoreWood + stats.stats[8] * m_iScoreWall + stats.stats[11] * m_iScorePigeon);
         m_TxScore.text = statsEnter(m_iScore, 0);
 
-        // stats[0] keeps the best score in the save data, but nothing here writes it to disk.
         if (SaveManager.instance.m_playerGameData.statsdata.stats[0] < m_iScore)
         {
             SaveManager.instance.m_playerGameData.statsdata.stats[0] = m_iScore;
+            SaveManager.instance.saveData();
         }
     }
 

@@ -236,7 +236,18 @@ public class StoreManager : MonoBehaviour {
         // Once the doubler is owned the click only plays the sound.
         if (SaveManager.instance.m_playerGameData.CoinDouble.Equals(false))
         {
-            m_selectedindex = 0;
+            if (SaveManager.instance.m_playerGameData.HaveMoney >= m_CoinPrice)
+            {
+                m_selectedindex = 0;
+                m_TxConfirm.enabled = true;
+                m_TxConfirmAd.enabled = false;
+            }
+            else
+            {
+                m_selectedindex = 10;
+                m_TxConfirm.enabled = false;
+                m_TxConfirmAd.enabled = true;
+            }
             buyConfirmOn(true);
         }
         else { return; }
@@ -371,10 +382,9 @@ public class StoreManager : MonoBehaviour {
     /// </summary>
     public void Btn_Confirm_OK()
     {
-        // The doubler sets the flag without deducting m_CoinPrice, and Btn_CoinDouble never
-        // compares money against it.
         if (m_selectedindex == 0)
         {
+            SaveManager.instance.m_playerGameData.HaveMoney -= m_CoinPrice;
             SaveManager.instance.m_playerGameData.CoinDouble = true;
             doubleCoinCheck();
         }
@@ -422,8 +432,7 @@ public class StoreManager : MonoBehaviour {
             }
         }
 
-        // Saves after every branch, including the ad path and the coin doubler, which changes no
-        // money.
+        // Saves after every branch, including the ad path.
         SaveManager.instance.saveData();
         buyConfirmOn(false);
         moneyShow();
