@@ -207,11 +207,6 @@ namespace GooglePlayGames
             }
         }
 
-        public void Authenticate(ILocalUser user, Action<bool> callback)
-        {
-            Authenticate(callback);
-        }
-
         public void SignOut()
         {
             m_authenticated = false;

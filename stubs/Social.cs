@@ -1,6 +1,5 @@
 // Stand-in for Unity's social API (UnityEngine.Social, UnityEngine.SocialPlatforms): forwards to the active platform; the default one is local and in memory.
 using System;
-using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.SocialPlatforms.Impl;
 
@@ -17,9 +16,6 @@ namespace UnityEngine.SocialPlatforms
     public interface ISocialPlatform
     {
         ILocalUser localUser { get; }
-        void Authenticate(ILocalUser user, Action<bool> callback);
-        void ReportProgress(string achievementID, double progress, Action<bool> callback);
-        void ReportScore(long score, string board, Action<bool> callback);
         void ShowAchievementsUI();
         void ShowLeaderboardUI();
     }
@@ -50,9 +46,6 @@ namespace UnityEngine.SocialPlatforms.Impl
     {
         private readonly LocalUser m_localUser;
 
-        public readonly Dictionary<string, double> Achievements = new Dictionary<string, double>();
-        public readonly Dictionary<string, long> Scores = new Dictionary<string, long>();
-
         public LocalPlatform()
         {
             m_localUser = new LocalUser(this);
@@ -66,34 +59,6 @@ namespace UnityEngine.SocialPlatforms.Impl
             if (callback != null)
             {
                 callback(true);
-            }
-        }
-
-        public void ReportProgress(string achievementID, double progress, Action<bool> callback)
-        {
-            bool ok = m_localUser.authenticated && !string.IsNullOrEmpty(achievementID);
-            if (ok)
-            {
-                double old;
-                Achievements[achievementID] = Achievements.TryGetValue(achievementID, out old) ? Math.Max(old, progress) : progress;
-            }
-            if (callback != null)
-            {
-                callback(ok);
-            }
-        }
-
-        public void ReportScore(long score, string board, Action<bool> callback)
-        {
-            bool ok = m_localUser.authenticated && !string.IsNullOrEmpty(board);
-            if (ok)
-            {
-                long old;
-                Scores[board] = Scores.TryGetValue(board, out old) ? Math.Max(old, score) : score;
-            }
-            if (callback != null)
-            {
-                callback(ok);
             }
         }
 

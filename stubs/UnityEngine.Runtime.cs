@@ -127,8 +127,8 @@ namespace UnityEngine
     public static class Application
     {
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
-        public static string dataPath { get; set; } = DefaultFolder("Data");
-        public static string persistentDataPath { get; set; } = DefaultFolder("persistent");
+        public static string dataPath { get; set; } = Directory.GetCurrentDirectory().Replace('\\', '/') + "/Data";
+        public static string persistentDataPath { get; set; } = Directory.GetCurrentDirectory().Replace('\\', '/') + "/Data";
         public static bool HasQuit { get; set; }
 
         public static void Quit()
@@ -140,14 +140,6 @@ namespace UnityEngine
         {
             platform = RuntimePlatform.LinuxPlayer;
             HasQuit = false;
-        }
-
-        /// <summary>A folder of this process under the system temp folder, so saves never land in the repo.</summary>
-        static string DefaultFolder(string leaf)
-        {
-            string folder = Path.Combine(Path.GetTempPath(), "UnityStandIn-" + Environment.ProcessId, leaf);
-            Directory.CreateDirectory(folder);
-            return folder.Replace('\\', '/');
         }
     }
 
