@@ -800,6 +800,7 @@ public class GameManager : MonoBehaviour {
         mapX_L = false;
         mapX_R = false;
         m_lineMoveOn = false;
+        m_mapSpeedx = 0f;
     }
 
     /// <summary>

@@ -180,17 +180,17 @@ public class MapManager : MonoBehaviour
     {
         Reset_onlyC();
 
-        if (m_roadC == mapRoad._DeadCRL || m_roadC == mapRoad._DeadCR || m_roadC == mapRoad._DeadCL || m_roadC == mapRoad._R || m_roadC == mapRoad._L || m_roadC == mapRoad._RL || m_roadC == mapRoad._C)
+        if (m_roadC == mapRoad._DeadCRL || m_roadC == mapRoad._DeadCR || m_roadC == mapRoad._DeadCL || m_roadC == mapRoad._R || m_roadC == mapRoad._L || m_roadC == mapRoad._RL)
         {
             // These centre pieces give no straight continuation, so the centre is closed unless a
             // side lane branches into it below.
             m_bLineOnOff[1] = false;
         }
-        if(m_roadL == mapRoad._DeadCR || m_roadL == mapRoad._R || m_roadL == mapRoad._C)
+        if(m_roadL == mapRoad._DeadCR || m_roadL == mapRoad._R)
         {
             m_bLineOnOff[0] = false;
         }
-        if (m_roadR == mapRoad._DeadCL || m_roadR == mapRoad._L || m_roadR == mapRoad._C)
+        if (m_roadR == mapRoad._DeadCL || m_roadR == mapRoad._L)
         {
             m_bLineOnOff[2] = false;
         }
