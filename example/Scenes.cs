@@ -545,6 +545,15 @@ public static class Scenes
         Btn(quit, "Btn_appQuit");
         Btn(quit, "Btn_appQuit_Cancel");
 
+        // The goal texts are language texts too: a switch rewrites them before MenuManager takes them again.
+        MenuManager menu = ui.m_Objmenu.GetComponent<MenuManager>();
+        List<Text> texts = new List<Text>(ui.m_TxLanguage);
+        texts.AddRange(menu.m_TxGoalList);
+        texts.Add(menu.m_TxGoalBtnList[0]);
+        texts.Add(menu.m_TxFillAmountList[2]);
+        texts.Add(menu.m_TxGoalReward);
+        ui.m_TxLanguage = texts.ToArray();
+
         Fill();
     }
 

@@ -42,7 +42,7 @@ public class MenuTests : GameTest
 
         Assert.False(menu.m_ObjRewardConfirm.activeSelf);
         Assert.False(menu.m_ObjGoalsList[5].activeSelf);
-        Assert.Equal("Stops left 20", menu.m_TxGoalList[5].text);
+        Assert.Equal("play_EN 12 20", menu.m_TxGoalList[5].text);
         Assert.Equal("50", menu.m_TxPlayerMoney.text);
         Assert.Empty(Engine.Errors);
     }
@@ -91,6 +91,8 @@ public class MenuTests : GameTest
         Assert.True(menu.m_ImgLanguageBack.enabled);
         Run(1f);
         Assert.False(menu.m_ImgLanguageBack.enabled);
+        menu.menu_ChoiceButton(0);
+        Assert.Equal("play 7 1000", menu.m_TxGoalList[0].text);
 
         menu.Btn_english();
 
