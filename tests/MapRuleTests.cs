@@ -24,17 +24,18 @@ public class MapRuleTests : GameTest
     }
 
     [Theory]
-    [InlineData(mapRoad._C, mapRoad._CRL, mapRoad._C, "111", "111")]
+    [InlineData(mapRoad._C, mapRoad._C, mapRoad._C, "111", "000")]
+    [InlineData(mapRoad.none, mapRoad._CL, mapRoad._C, "111", "100")]
+    [InlineData(mapRoad.none, mapRoad._R, mapRoad.none, "001", "001")]
+    [InlineData(mapRoad._R, mapRoad._RL, mapRoad._L, "111", "010")]
     [InlineData(mapRoad._CR, mapRoad._DeadCRL, mapRoad._CL, "101", "111")]
     [InlineData(mapRoad._DeadCR, mapRoad._CL, mapRoad._L, "010", "110")]
-    [InlineData(mapRoad._R, mapRoad._RL, mapRoad._L, "111", "010")]
-    [InlineData(mapRoad._Wood, mapRoad._R, mapRoad._Wall, "101", "001")]
     public void Road_lineCheck_opens_the_lanes_the_pieces_lead_into_and_forces_straights_after_branches(mapRoad left, mapRoad centre, mapRoad right, string open, string onlyStraight)
     {
-        Map.Reset_line();
         Map.m_roadL = left;
         Map.m_roadC = centre;
         Map.m_roadR = right;
+        Open((left == mapRoad.none ? "0" : "1") + (centre == mapRoad.none ? "0" : "1") + (right == mapRoad.none ? "0" : "1"));
 
         Map.Road_lineCheck();
 

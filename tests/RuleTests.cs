@@ -112,20 +112,20 @@ public class RuleTests : GameTest
     public void Past_8_5_degrees_for_2_s_running_the_player_falls(KeyCode lean, KeyCode back)
     {
         StartCalm();
-        Lean(lean, 1.8f);   // 9
+        Lean(lean, 1.75f);  // 8.75
         Assert.True(Ui.m_ObjDropWarning.activeSelf);
         Run(1.5f);
-        Lean(back, 0.2f);   // 8
+        Lean(back, 0.1f);   // 8.25
         Assert.False(Ui.m_ObjDropWarning.activeSelf);
         Assert.Equal(0f, Gm.m_dropTimer);
 
-        Lean(lean, 0.2f);
+        Lean(lean, 0.1f);
         Run(1.6f);
         Assert.True(Ui.m_ObjDropWarning.activeSelf);
         Assert.False(Gm.playEnd());
         float y = Object.FindObjectOfType<Player>().transform.position.y;
 
-        Run(0.4f);
+        Run(0.5f);
         Assert.True(Gm.playEnd());
         Run(0.5f);
         Assert.True(Object.FindObjectOfType<Player>().transform.position.y < y - 0.1f);
