@@ -58,6 +58,22 @@ public class RuleTests : GameTest
     }
 
     [Fact]
+    public void On_the_phone_the_tilt_steers_and_the_roll_stops_at_the_10_degree_limit()
+    {
+        StartCalm();
+        Application.platform = RuntimePlatform.Android;
+
+        Input.acceleration = new Vector3(-0.25f, 0f, 0f);
+        Run(3f);
+        AssertState(play_state.slowL, 0.5f);
+
+        Input.acceleration = new Vector3(0.9f, 0f, 0f);
+        Run(1f);
+        Assert.Equal(play_state.stopR, Gm.current_playState());
+        Assert.Equal(340f, Object.FindObjectOfType<Player>().transform.eulerAngles.z, 1);
+    }
+
+    [Fact]
     public void Holding_LeftArrow_leans_5_degrees_a_second_counted_once()
     {
         StartCalm();
