@@ -120,9 +120,6 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
         public bool isPlaying { get; private set; }
-        public int OneShotCount { get; private set; }
-        public AudioClip LastOneShotClip { get; private set; }
-        public float LastOneShotVolume { get; private set; }
 
         public void Play()
         {
@@ -136,9 +133,6 @@ namespace UnityEngine
 
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
         {
-            OneShotCount++;
-            LastOneShotClip = clip;
-            LastOneShotVolume = volumeScale;
         }
     }
 

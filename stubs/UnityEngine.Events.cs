@@ -4,38 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
-
     public delegate void UnityAction<T0>(T0 arg0);
-
-    [Serializable]
-    public class UnityEvent
-    {
-        List<UnityAction> m_calls = new List<UnityAction>();
-
-        public void AddListener(UnityAction call)
-        {
-            m_calls.Add(call);
-        }
-
-        public void RemoveListener(UnityAction call)
-        {
-            m_calls.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            m_calls.Clear();
-        }
-
-        public void Invoke()
-        {
-            foreach (UnityAction call in m_calls.ToArray())
-            {
-                call();
-            }
-        }
-    }
 
     [Serializable]
     public class UnityEvent<T0>
@@ -45,16 +14,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call)
         {
             m_calls.Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            m_calls.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            m_calls.Clear();
         }
 
         public void Invoke(T0 arg0)

@@ -12,7 +12,6 @@ namespace UnityEngine
 
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime { get { return Engine.FrameTime * timeScale; } }
-        public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
         public static float time { get { return (float)s_time; } }
 
         internal static void Advance()
@@ -159,11 +158,6 @@ namespace UnityEngine
         public static void Log(object message)
         {
             Console.Out.WriteLine(message);
-        }
-
-        public static void LogWarning(object message)
-        {
-            Console.Out.WriteLine("Warning: " + message);
         }
 
         public static void LogError(object message)

@@ -24,8 +24,6 @@ namespace UnityEngine.UI
     {
         Image m_image;
 
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
-
         /// <summary>The Image on the same object, added if there is none.</summary>
         public Image image
         {
@@ -38,11 +36,6 @@ namespace UnityEngine.UI
                 return m_image;
             }
             set { m_image = value; }
-        }
-
-        [Serializable]
-        public class ButtonClickedEvent : UnityEvent
-        {
         }
     }
 
