@@ -90,13 +90,10 @@ public static class Scenes
     {
         s_built.Clear();
 
-        // Creation order is Awake order: Language.Awake reads SaveManager.instance, and the road
-        // pools that MapManager.Awake makes read GameManager.instance as they wake.
+        // Creation order is Awake order: the road pools that MapManager.Awake makes read
+        // GameManager.instance as they wake.
         Obj("SaveManager").AddComponent<SaveManager>();
         Obj("GPGSManager").AddComponent<GPGSManager>();
-        Language language = Obj("Language").AddComponent<Language>();
-        language.m_languagefile = "language";
-        language.m_addstring = new string[] { "", "_EN" };
         Obj("MissionManager").AddComponent<MissionManager>().m_missionDB_CSVfile_string = "mission";
         Obj("AdsManager_UnityAds").AddComponent<AdsManager_UnityAds>();
         Obj("AdsManager_AdMob").AddComponent<AdsManager_AdMob>();
@@ -420,6 +417,12 @@ public static class Scenes
     static void BuildSceneUi()
     {
         s_built.Clear();
+
+        // Before UIManager, which reads it as it wakes; it reads the save that SaveManager.Start
+        // loaded in Main_play.
+        Language language = Obj("Language").AddComponent<Language>();
+        language.m_languagefile = "language";
+        language.m_addstring = new string[] { "", "_EN" };
 
         GameObject root = Ui(null, "UIManager", false);
         UIManager ui = root.AddComponent<UIManager>();

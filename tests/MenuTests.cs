@@ -42,7 +42,7 @@ public class MenuTests : GameTest
 
         Assert.False(menu.m_ObjRewardConfirm.activeSelf);
         Assert.False(menu.m_ObjGoalsList[5].activeSelf);
-        Assert.Equal("play_EN 12 20", menu.m_TxGoalList[5].text);
+        Assert.Equal("Stops left 20", menu.m_TxGoalList[5].text);
         Assert.Equal("50", menu.m_TxPlayerMoney.text);
         Assert.Empty(Engine.Errors);
     }
@@ -80,25 +80,38 @@ public class MenuTests : GameTest
     public void The_language_buttons_switch_the_screen_texts_and_the_saved_language()
     {
         MenuManager menu = OpenMenu(1);
-        Assert.Equal("play_EN 1", UIManager.instance.m_TxLanguage[0].text);
+        Assert.Equal("Start", UIManager.instance.m_TxLanguage[0].text);
 
         menu.Btn_korean();
 
-        Assert.Equal("play 1", UIManager.instance.m_TxLanguage[0].text);
-        Assert.Equal("play 6", UIManager.instance.m_TxLanguage[5].text);
+        Assert.Equal("게임 시작", UIManager.instance.m_TxLanguage[0].text);
+        Assert.Equal("게임을 종료하시겠습니까?", UIManager.instance.m_TxLanguage[5].text);
         Assert.Equal(language.korean, Data.Language);
         Assert.False(menu.m_BtnKr.enabled);
         Assert.True(menu.m_ImgLanguageBack.enabled);
         Run(1f);
         Assert.False(menu.m_ImgLanguageBack.enabled);
         menu.menu_ChoiceButton(0);
-        Assert.Equal("play 7 1000", menu.m_TxGoalList[0].text);
+        Assert.Equal("점수 1000", menu.m_TxGoalList[0].text);
 
         menu.Btn_english();
 
-        Assert.Equal("play_EN 1", UIManager.instance.m_TxLanguage[0].text);
+        Assert.Equal("Start", UIManager.instance.m_TxLanguage[0].text);
         Assert.Equal(language.english, Data.Language);
         Assert.True(menu.m_BtnKr.enabled);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void A_saved_Korean_choice_is_the_language_of_the_next_start()
+    {
+        OpenMenu(1).Btn_korean();
+        SaveManager.instance.saveData();
+        Engine.Reset();
+
+        Scenes.Start(m_folder);
+
+        Assert.Equal("게임 시작", UIManager.instance.m_TxLanguage[0].text);
         Assert.Empty(Engine.Errors);
     }
 

@@ -79,7 +79,7 @@ public class SaveTests : GameTest
         Language_List english = Language.instance.m_languagelist[(int)language.english];
 
         Assert.Equal(108, korean.play.Length);
-        Assert.Equal("play 1", korean.play[0]);
+        Assert.Equal("게임 시작", korean.play[0]);
         Assert.Equal("play_EN 108", english.play[107]);
         Assert.Equal("좌우로 기울여 보세요", korean.tutorial[0]);
         Assert.Equal("Tilt left and right", english.tutorial[0]);
