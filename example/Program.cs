@@ -9,7 +9,7 @@ using UnityEngine.UI;
 public static class Program
 {
     const string Usage = "actions: wait SECONDS | hold KEY | release KEY | press KEY (LeftArrow, RightArrow, UpArrow, Escape)"
-        + " | click [CLASS.]METHOD [ARG] (then one frame) | tilt X | show";
+        + " | click [CLASS.]METHOD [ARG] (then one frame) | tilt X | set NAME VALUE | show";
 
     static readonly CultureInfo s_invariant = CultureInfo.InvariantCulture;
 
@@ -28,6 +28,7 @@ public static class Program
             string arg = words.Length > 1 ? words[1] : null;
             float number;
             KeyCode key;
+            Slider slider;
             if (action == "wait" && float.TryParse(arg, NumberStyles.Float, s_invariant, out number))
             {
                 Engine.Run(number);
@@ -50,6 +51,11 @@ public static class Program
             {
                 Application.platform = RuntimePlatform.Android;
                 Input.acceleration = new Vector3(number, 0f, 0f);
+            }
+            else if (action == "set" && words.Length > 2 && float.TryParse(words[2], NumberStyles.Float, s_invariant, out number)
+                && (slider = FindSlider(arg)) != null)
+            {
+                slider.value = number;
             }
             else if (action == "show")
             {
@@ -120,6 +126,13 @@ public static class Program
             Console.WriteLine("click: " + target + " threw " + e);
         }
         Engine.Step();
+    }
+
+    /// <summary>The slider of the active object of that name, as the finger finds it.</summary>
+    static Slider FindSlider(string name)
+    {
+        return Engine.Objects.ToArray().Where(go => go.activeInHierarchy && go.name == name)
+            .Select(go => go.GetComponent<Slider>()).FirstOrDefault(s => s != null);
     }
 
     /// <summary>Each active UI object by name, indented under the shown object above it, with its text or fill.</summary>
