@@ -1,4 +1,4 @@
-// Stand-in for Unity Ads: every placement is ready and a shown ad finishes at once; tests can make it not ready or end otherwise.
+// Stand-in for Unity Ads: every placement is ready and a shown ad prints a line and finishes at once; tests can make it not ready or end otherwise.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -36,6 +36,10 @@ namespace UnityEngine.Advertisements
         public static void Show(string placementId, ShowOptions options)
         {
             ShowResult result = IsReady(placementId) ? NextResult : ShowResult.Failed;
+            if (result != ShowResult.Failed)
+            {
+                Debug.Log("Unity Ads: " + placementId + " ad shown");
+            }
             if (options != null && options.resultCallback != null)
             {
                 options.resultCallback(result);

@@ -1,5 +1,6 @@
-// Stand-in for Google Mobile Ads (old rewarded video API): ads load as soon as they are requested and finish at once when shown; no network.
+// Stand-in for Google Mobile Ads (old rewarded video API): ads load as soon as they are requested; a shown ad prints a line and finishes at once; no network.
 using System;
+using UnityEngine;
 
 namespace GoogleMobileAds.Api
 {
@@ -33,9 +34,6 @@ namespace GoogleMobileAds.Api
 
     public class InterstitialAd
     {
-        // Test hook: interstitials shown since the last reset by the test.
-        public static int ShownCount;
-
         private readonly string m_adUnitId;
         private bool m_loaded;
         private bool m_destroyed;
@@ -64,7 +62,7 @@ namespace GoogleMobileAds.Api
                 return;
             }
             m_loaded = false;
-            ShownCount++;
+            Debug.Log("AdMob: interstitial ad shown");
             if (OnAdClosed != null)
             {
                 OnAdClosed(this, EventArgs.Empty);
@@ -130,6 +128,7 @@ namespace GoogleMobileAds.Api
                 return;
             }
             m_loaded = false;
+            Debug.Log("AdMob: rewarded ad shown");
             if (OnAdRewarded != null)
             {
                 OnAdRewarded(this, new Reward { Type = RewardType, Amount = RewardAmount });

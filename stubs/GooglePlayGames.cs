@@ -1,6 +1,10 @@
-// Stand-in for Google Play Games: sign-in, achievements, leaderboards and saved games kept in memory; no server.
+// Stand-in for Google Play Games: sign-in, achievements and leaderboards kept in memory, their screens printed as a line;
+// saved games kept in files under Application.persistentDataPath/PlayGamesCloud, so they last across starts; no server.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
 using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.SavedGame;
 using UnityEngine;
@@ -64,9 +68,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
     {
         bool IsOpen { get; }
         string Filename { get; }
-        string Description { get; }
-        TimeSpan TotalTimePlayed { get; }
-        DateTime LastModifiedTimestamp { get; }
     }
 
     public struct SavedGameMetadataUpdate
@@ -132,13 +133,13 @@ namespace GooglePlayGames
         private static PlayGamesPlatform s_instance;
 
         private readonly PlayGamesLocalUser m_localUser;
-        private readonly MemorySavedGameClient m_savedGame;
+        private readonly FileSavedGameClient m_savedGame;
         private bool m_authenticated;
 
         private PlayGamesPlatform()
         {
             m_localUser = new PlayGamesLocalUser(this);
-            m_savedGame = new MemorySavedGameClient(this);
+            m_savedGame = new FileSavedGameClient(this);
         }
 
         public static PlayGamesPlatform Instance
@@ -168,12 +169,11 @@ namespace GooglePlayGames
             return Instance;
         }
 
-        // Signs out, clears achievements, scores, UI counts and the saved games, and gives Social back its local platform.
+        // Signs out, clears achievements, scores and UI counts, and gives Social back its local platform.
         public static void Reset()
         {
             SignInFails = false;
             DebugLogEnabled = false;
-            MemorySavedGameClient.Clear();
             if (s_instance == null)
             {
                 return;
@@ -245,6 +245,7 @@ namespace GooglePlayGames
             if (m_authenticated)
             {
                 AchievementsUIShown++;
+                Debug.Log("Play Games: achievements screen:" + Listed(Achievements));
             }
         }
 
@@ -253,7 +254,14 @@ namespace GooglePlayGames
             if (m_authenticated)
             {
                 LeaderboardUIShown++;
+                Debug.Log("Play Games: leaderboards screen:" + Listed(Scores));
             }
+        }
+
+        private static string Listed<T>(Dictionary<string, T> entries)
+        {
+            return entries.Count == 0 ? " none"
+                : string.Join(",", entries.Select(e => " " + e.Key + " " + Convert.ToString(e.Value, CultureInfo.InvariantCulture)));
         }
 
         private class PlayGamesLocalUser : ILocalUser
@@ -279,34 +287,21 @@ namespace GooglePlayGames
         {
             public bool IsOpen { get; set; }
             public string Filename { get; set; }
-            public string Description { get; set; }
-            public TimeSpan TotalTimePlayed { get; set; }
-            public DateTime LastModifiedTimestamp { get; set; }
         }
 
-        private class CloudSave
+        // The "cloud": each committed game in a file of its name, kept between starts as the service keeps it.
+        private class FileSavedGameClient : ISavedGameClient
         {
-            public byte[] Data;
-            public string Description;
-            public TimeSpan TotalTimePlayed;
-            public DateTime LastModifiedTimestamp;
-        }
-
-        // The "cloud": committed games by file name, for the whole process.
-        private class MemorySavedGameClient : ISavedGameClient
-        {
-            private static readonly Dictionary<string, CloudSave> s_cloud = new Dictionary<string, CloudSave>();
-
             private readonly PlayGamesPlatform m_platform;
 
-            public MemorySavedGameClient(PlayGamesPlatform platform)
+            public FileSavedGameClient(PlayGamesPlatform platform)
             {
                 m_platform = platform;
             }
 
-            public static void Clear()
+            private static string PathOf(string filename)
             {
-                s_cloud.Clear();
+                return Path.Combine(Application.persistentDataPath, "PlayGamesCloud", filename);
             }
 
             public void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy,
@@ -326,15 +321,7 @@ namespace GooglePlayGames
                     callback(SavedGameRequestStatus.BadInputError, null);
                     return;
                 }
-                SavedGameMetadata metadata = new SavedGameMetadata { IsOpen = true, Filename = filename, Description = string.Empty };
-                CloudSave game;
-                if (s_cloud.TryGetValue(filename, out game))
-                {
-                    metadata.Description = game.Description;
-                    metadata.TotalTimePlayed = game.TotalTimePlayed;
-                    metadata.LastModifiedTimestamp = game.LastModifiedTimestamp;
-                }
-                callback(SavedGameRequestStatus.Success, metadata);
+                callback(SavedGameRequestStatus.Success, new SavedGameMetadata { IsOpen = true, Filename = filename });
             }
 
             public void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata, byte[] updatedBinaryData,
@@ -355,24 +342,11 @@ namespace GooglePlayGames
                     callback(SavedGameRequestStatus.BadInputError, metadata);
                     return;
                 }
-                CloudSave old;
-                s_cloud.TryGetValue(open.Filename, out old);
-                CloudSave game = new CloudSave
-                {
-                    Data = (byte[])updatedBinaryData.Clone(),
-                    Description = updateForMetadata.UpdatedDescription ?? (old != null ? old.Description : string.Empty),
-                    TotalTimePlayed = updateForMetadata.UpdatedPlayedTime ?? (old != null ? old.TotalTimePlayed : TimeSpan.Zero),
-                    LastModifiedTimestamp = DateTime.Now
-                };
-                s_cloud[open.Filename] = game;
+                string path = PathOf(open.Filename);
+                Directory.CreateDirectory(Path.GetDirectoryName(path));
+                File.WriteAllBytes(path, updatedBinaryData);
                 open.IsOpen = false;
-                callback(SavedGameRequestStatus.Success, new SavedGameMetadata
-                {
-                    Filename = open.Filename,
-                    Description = game.Description,
-                    TotalTimePlayed = game.TotalTimePlayed,
-                    LastModifiedTimestamp = game.LastModifiedTimestamp
-                });
+                callback(SavedGameRequestStatus.Success, new SavedGameMetadata { Filename = open.Filename });
             }
 
             public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback)
@@ -387,13 +361,12 @@ namespace GooglePlayGames
                     completedCallback(SavedGameRequestStatus.AuthenticationError, null);
                     return;
                 }
-                CloudSave game;
-                if (open == null || !open.IsOpen || !s_cloud.TryGetValue(open.Filename, out game))
+                if (open == null || !open.IsOpen || !File.Exists(PathOf(open.Filename)))
                 {
                     completedCallback(SavedGameRequestStatus.BadInputError, null);
                     return;
                 }
-                completedCallback(SavedGameRequestStatus.Success, (byte[])game.Data.Clone());
+                completedCallback(SavedGameRequestStatus.Success, File.ReadAllBytes(PathOf(open.Filename)));
             }
         }
     }

@@ -15,11 +15,16 @@ public abstract class GameTest : IDisposable
 
     protected GameTest()
     {
+        Restart();
+    }
+
+    /// <summary>A new start of the program on this test's save folder.</summary>
+    protected void Restart()
+    {
         Engine.Reset();
         PlayGamesPlatform.Reset();
         Advertisement.Reset();
         RewardBasedVideoAd.Reset();
-        InterstitialAd.ShownCount = 0;
         SoundManager.Reset();
         UnityEngine.Random.InitState(7);
         Scenes.Start(m_folder);

@@ -107,9 +107,8 @@ public class MenuTests : GameTest
     {
         OpenMenu(1).Btn_korean();
         SaveManager.instance.saveData();
-        Engine.Reset();
 
-        Scenes.Start(m_folder);
+        Restart();
 
         Assert.Equal("게임 시작", UIManager.instance.m_TxLanguage[0].text);
         Assert.Empty(Engine.Errors);

@@ -96,29 +96,13 @@ public class SaveTests : GameTest
     }
 
     [Fact]
-    public void A_cloud_save_comes_back_through_LoadFromCloud()
-    {
-        Change(Data);
-        GPGSManager.instance.SaveToCloud("saveData", Data);
-        SaveManager.instance.loadPlayer(new Player_GameData());
-
-        GPGSManager.instance.LoadFromCloud();
-        Run(0.1f);
-
-        AssertChanged(Data);
-        Assert.Empty(Engine.Errors);
-    }
-
-    [Fact]
-    public void Without_a_save_file_loadData_takes_the_cloud_save_once_signed_in()
+    public void A_start_without_the_save_file_takes_the_last_cloud_save_once_signed_in()
     {
         Change(Data);
         SaveManager.instance.saveData();
-        File.Delete(SaveManager.instance.filepath);
-        GPGSManager.instance.LogOut();
-        SaveManager.instance.loadPlayer(new Player_GameData());
+        File.Delete(Path.Combine(m_folder, "savedata"));
 
-        SaveManager.instance.loadData();
+        Restart();
         Run(2.5f);
 
         AssertChanged(Data);
