@@ -21,11 +21,8 @@ namespace UnityEngine.Advertisements
         public static bool Ready = true;
         public static ShowResult NextResult = ShowResult.Finished;
 
-        public static bool isInitialized { get; private set; }
-
-        public static void Initialize(string gameId, bool testMode = false)
+        public static void Initialize(string gameId)
         {
-            isInitialized = true;
         }
 
         public static bool IsReady(string placementId)
@@ -50,7 +47,6 @@ namespace UnityEngine.Advertisements
         {
             Ready = true;
             NextResult = ShowResult.Finished;
-            isInitialized = false;
         }
     }
 }

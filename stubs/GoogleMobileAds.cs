@@ -28,7 +28,6 @@ namespace GoogleMobileAds.Api
 
     public class Reward : EventArgs
     {
-        public string Type { get; set; }
         public double Amount { get; set; }
     }
 
@@ -80,7 +79,6 @@ namespace GoogleMobileAds.Api
     {
         // Test hooks.
         public static bool LoadFails;
-        public static string RewardType = "coins";
         public static double RewardAmount = 100;
 
         private static RewardBasedVideoAd s_instance;
@@ -131,7 +129,7 @@ namespace GoogleMobileAds.Api
             Debug.Log("AdMob: rewarded ad shown");
             if (OnAdRewarded != null)
             {
-                OnAdRewarded(this, new Reward { Type = RewardType, Amount = RewardAmount });
+                OnAdRewarded(this, new Reward { Amount = RewardAmount });
             }
             if (OnAdClosed != null)
             {
@@ -143,7 +141,6 @@ namespace GoogleMobileAds.Api
         public static void Reset()
         {
             LoadFails = false;
-            RewardType = "coins";
             RewardAmount = 100;
             s_instance = null;
         }

@@ -14,32 +14,21 @@ namespace GooglePlayGames.BasicApi
 {
     public enum DataSource
     {
-        ReadCacheOrNetwork,
-        ReadNetworkOnly
+        ReadCacheOrNetwork
     }
 
     public class PlayGamesClientConfiguration
     {
-        private PlayGamesClientConfiguration(bool savedGames)
-        {
-            SavedGamesEnabled = savedGames;
-        }
-
-        internal bool SavedGamesEnabled { get; private set; }
-
         public class Builder
         {
-            private bool m_savedGames;
-
             public Builder EnableSavedGames()
             {
-                m_savedGames = true;
                 return this;
             }
 
             public PlayGamesClientConfiguration Build()
             {
-                return new PlayGamesClientConfiguration(m_savedGames);
+                return new PlayGamesClientConfiguration();
             }
         }
     }
@@ -49,58 +38,38 @@ namespace GooglePlayGames.BasicApi.SavedGame
 {
     public enum ConflictResolutionStrategy
     {
-        UseLongestPlaytime,
-        UseOriginal,
-        UseUnmerged,
-        UseMostRecentlySaved
+        UseLongestPlaytime
     }
 
     public enum SavedGameRequestStatus
     {
         Success,
-        TimeoutError,
-        InternalError,
         AuthenticationError,
         BadInputError
     }
 
     public interface ISavedGameMetadata
     {
-        bool IsOpen { get; }
-        string Filename { get; }
     }
 
+    // The stand-in keeps no metadata, so the update carries none.
     public struct SavedGameMetadataUpdate
     {
-        private SavedGameMetadataUpdate(string description, TimeSpan? playedTime)
-        {
-            UpdatedDescription = description;
-            UpdatedPlayedTime = playedTime;
-        }
-
-        public string UpdatedDescription { get; }
-        public TimeSpan? UpdatedPlayedTime { get; }
-
         public class Builder
         {
-            private string m_description;
-            private TimeSpan? m_playedTime;
-
             public Builder WithUpdatedDescription(string description)
             {
-                m_description = description;
                 return this;
             }
 
             public Builder WithUpdatedPlayedTime(TimeSpan playedTime)
             {
-                m_playedTime = playedTime;
                 return this;
             }
 
             public SavedGameMetadataUpdate Build()
             {
-                return new SavedGameMetadataUpdate(m_description, m_playedTime);
+                return new SavedGameMetadataUpdate();
             }
         }
     }
@@ -275,7 +244,6 @@ namespace GooglePlayGames
 
             public bool authenticated { get { return m_platform.IsAuthenticated(); } }
             public string id { get { return authenticated ? PlayerId : string.Empty; } }
-            public string userName { get { return authenticated ? "Player" : string.Empty; } }
 
             public void Authenticate(Action<bool> callback)
             {

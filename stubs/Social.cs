@@ -9,7 +9,6 @@ namespace UnityEngine.SocialPlatforms
     {
         bool authenticated { get; }
         string id { get; }
-        string userName { get; }
         void Authenticate(Action<bool> callback);
     }
 
@@ -34,7 +33,6 @@ namespace UnityEngine.SocialPlatforms.Impl
 
         public bool authenticated { get; internal set; }
         public string id { get { return authenticated ? "0" : string.Empty; } }
-        public string userName { get { return authenticated ? "Local User" : string.Empty; } }
 
         public void Authenticate(Action<bool> callback)
         {

@@ -100,7 +100,7 @@ public class SaveTests : GameTest
     {
         Change(Data);
         SaveManager.instance.saveData();
-        File.Delete(Path.Combine(m_folder, "savedata"));
+        File.Delete(SaveManager.instance.filepath);
 
         Restart();
         Run(2.5f);
