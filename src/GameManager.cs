@@ -82,6 +82,10 @@ public class GameManager : MonoBehaviour {
     private bool m_bStop = false;
 
     public int m_haveMoney = 0;
+    // The negated totals that this run's last death added to the save. A death after a revive adds
+    // these first, so the save counts the run once.
+    private statsData m_addedStats;
+    private int m_addedMoney = 0;
 
     #endregion
 
@@ -420,6 +424,7 @@ public class GameManager : MonoBehaviour {
         m_StatsData = new statsData();
         m_StatsData.stats = new float[16];
         m_haveMoney = 0;
+        m_addedStats = null;
         m_turboSpeed = 1.5f + SaveManager.instance.m_playerGameData.TurboSpeedLevel * 0.1f;
         weatherObj_check(0);
 
@@ -495,8 +500,8 @@ public class GameManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Results are added and saved before the death animation runs. A later revive does not undo
-    /// this save.
+    /// Results are added and saved before the death animation runs. A later death in the same run
+    /// replaces what this one added.
     /// </summary>
     public void gameEnd(bool isDown = false) {
 
@@ -507,7 +512,16 @@ public class GameManager : MonoBehaviour {
         m_playEnd = true;
 
 
+        if (m_addedStats != null) {
+            SaveManager.instance.stats_Add(m_addedStats, -m_addedMoney);
+        }
         SaveManager.instance.stats_Add(m_StatsData, m_haveMoney);
+        m_addedStats = new statsData();
+        m_addedStats.stats = new float[m_StatsData.stats.Length];
+        for (int i = 0; i < m_StatsData.stats.Length; i++) {
+            m_addedStats.stats[i] = -m_StatsData.stats[i];
+        }
+        m_addedMoney = m_haveMoney;
         SaveManager.instance.saveData();
 
 
@@ -1308,6 +1322,11 @@ public class GameManager : MonoBehaviour {
                 m_weatherTime = 0;
 
                 if (m_weather == weather.rainy_heavy || m_weather == weather.rainy_light || m_weather == weather.snow_heavy || m_weather == weather.snow_light) {
+                    m_sensitive = 30f;
+                    m_weatherSpeed = 1f;
+                    m_weatherChancgeTime = 10;
+                    weatherObj_check(0);
+                    SoundManager_wire.instance.StopSound(21);
                     m_weather = weather.sunny;
                 }
                 else {

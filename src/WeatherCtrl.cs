@@ -24,10 +24,8 @@ public class WeatherCtrl : MonoBehaviour
 	{
 		MaxEmission = (int)emi[0];
 		m_emission = (int)emi[0];
-		// Integer division. For example, emi = {10, 4} gives 2, not 2.5, and emi[1] larger than
-		// emi[0] gives 0, so the rate never decreases. Both elements must be boxed ints, or the
-		// casts throw.
-		m_emissionRate = (int)emi[0] / (int)emi[1];
+		// Both elements must be boxed ints, or the casts throw.
+		m_emissionRate = (int)emi[0] / (float)(int)emi[1];
 		StartCoroutine(WeatherOn());
 	}
 	/// <summary>

@@ -228,6 +228,7 @@ public class RuleTests : GameTest
     public void The_weather_rolls_at_10_s_and_rain_or_snow_turns_sunny_at_the_next_change_30_s_on(int seed)
     {
         StartCalm();
+        Gm.m_weatherParticleTime = 300;
         Lean(Left, 1.4f);
         Run(5.9f);
         Assert.Equal(weather.sunny, Gm.m_weather);
@@ -249,7 +250,13 @@ public class RuleTests : GameTest
         Lean(Left, 1.4f);
         Run(26.5f);
         Assert.Equal(wet, Gm.m_weather);
+        WeatherCtrl particles = Gm.m_ObjWeather[shown].GetComponent<WeatherCtrl>();
+        Assert.True(particles.m_emission < particles.MaxEmission);
         Run(1f);
         Assert.Equal(weather.sunny, Gm.m_weather);
+        Assert.True(Gm.m_ObjWeather[0].activeSelf);
+        Assert.False(Gm.m_ObjWeather[shown].activeSelf);
+        Lean(Right, 1.4f);
+        AssertState(play_state.center, 1f);
     }
 }

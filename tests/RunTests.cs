@@ -68,6 +68,12 @@ public class RunTests : GameTest
 
         Assert.Equal(200, Data.HaveMoney);
         AssertRevived();
+
+        Gm.m_playHeart = 0.1f;
+        Run(3.5f);
+        Player_GameData saved = Saved();
+        Assert.Equal(Gm.m_StatsData.stats[2], saved.statsdata.stats[1]);
+        Assert.Equal(200 + Gm.m_haveMoney, saved.HaveMoney);
         Assert.Empty(Engine.Errors);
     }
 
