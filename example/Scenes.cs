@@ -837,12 +837,15 @@ public static class Scenes
 
         // Screen.
         tutorialUi.m_TxLanguage = new Text[4];
-        manager.m_ObjExplain = new GameObject[3];
-        for (int i = 0; i < 3; i++)
+        // The script's four explain panels: stages 0 to 2 have a text and a button, the fourth none.
+        for (int i = 0; i < manager.m_ObjExplain.Length; i++)
         {
             GameObject panel = Ui(managerObj, "m_ObjExplain[" + i + "]");
-            tutorialUi.m_TxLanguage[i] = Label(panel, "m_TxLanguage[" + i + "]", "");
-            Btn(panel, "explain_" + i + "_button");
+            if (i < 3)
+            {
+                tutorialUi.m_TxLanguage[i] = Label(panel, "m_TxLanguage[" + i + "]", "");
+                Btn(panel, "explain_" + i + "_button");
+            }
             manager.m_ObjExplain[i] = panel;
         }
         manager.m_ObjOK_LR = new GameObject[]

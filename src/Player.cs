@@ -112,7 +112,7 @@ public class Player : MonoBehaviour
 
     public bool position_x_check(float posX)
     {
-        if (Mathf.Abs(this.transform.position.x - posX) <= 0.01f)
+        if (Mathf.Abs(this.transform.position.x - posX) <= Mathf.Max(0.01f, Mathf.Abs(Time.deltaTime * GameManager.instance.m_mapSpeedx)))
         {
             return true;
         }

@@ -37,7 +37,7 @@ public class TutorialManager : MonoBehaviour
     public GameObject[] m_ObjOK_LR = new GameObject[2];
 
     public Transform[] m_TrMapSetList = new Transform[3];
-    private bool[] m_ExplainStop = new bool[3];
+    private bool[] m_ExplainStop = new bool[4];
     
     private bool m_checkLeft;
     private bool m_checkRight;

@@ -80,8 +80,8 @@ public class TutorialPlayer : MonoBehaviour
         else if (col.gameObject.CompareTag("JUNC_C"))
         {
             state_check(play_state.center, play_state.center);
-            // A centre junction waits until the player's x is within 0.01 of the junction's x
-            // before checking.
+            // A centre junction waits until the player's x is within 0.01, or one frame's sideways
+            // step, of the junction's x before checking.
             StartCoroutine(stateCheck_center(m_playstate, false,col.transform.position.x, col));
         }
         else if (col.gameObject.CompareTag("WOOD"))
@@ -144,7 +144,7 @@ public class TutorialPlayer : MonoBehaviour
     //카메라(플레이어) 가 정확 위치인지 확인
     public bool position_x_check(float posX)
     {
-        if (Mathf.Abs(Mathf.Abs(this.transform.position.x) - Mathf.Abs(posX)) <= 0.01f)
+        if (Mathf.Abs(this.transform.position.x - posX) <= Mathf.Max(0.01f, Mathf.Abs(Time.deltaTime * TutorialManager.instance.m_mapSpeedx)))
         {
             return true;
         }

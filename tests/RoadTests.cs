@@ -206,6 +206,7 @@ public class RoadTests : GameTest
     public void A_lean_at_a_junction_moves_the_player_and_the_camera_one_lane_and_stops_there()
     {
         ClearRun();
+        Gm.m_mapSpeedNormal = 1.5f; // 0.025 a frame sideways, past a 0.02 window
         float cameraX = Camera.main.transform.position.x;
         GameObject junction = Lay(mapRoad._CR, 1);
         Lay(mapRoad._C, 2, 1);
