@@ -196,8 +196,10 @@ public class GPGSManager : MonoBehaviour
                     }
                 });
             }
-
-            Social.ShowAchievementsUI();
+            else
+            {
+                Social.ShowAchievementsUI();
+            }
         }
 
 
@@ -230,8 +232,10 @@ public class GPGSManager : MonoBehaviour
                     }
                 });
             }
-
-            PlayGamesPlatform.Instance.ShowLeaderboardUI();
+            else
+            {
+                PlayGamesPlatform.Instance.ShowLeaderboardUI();
+            }
         }
 
 
@@ -280,11 +284,12 @@ public class GPGSManager : MonoBehaviour
             stream.Position = 0;
 
             byte[] data = stream.ToArray();
-            SaveGame(_data, data, System.DateTime.Now.TimeOfDay);
+            SaveGame(_data, data, new TimeSpan(System.DateTime.UtcNow.Ticks));
         }
         else
         {
             Debug.Log("Fail");
+            onSaving = false;
 
             setdebugText("Fail");
         }
@@ -372,7 +377,15 @@ public class GPGSManager : MonoBehaviour
 
             setdebugText("Load 0");
 
-            playSavedata = (Player_GameData)bf.Deserialize(stream);
+            try
+            {
+                playSavedata = (Player_GameData)bf.Deserialize(stream);
+            }
+            catch (System.Runtime.Serialization.SerializationException)
+            {
+                setdebugText("Load Fail");
+                return;
+            }
 
             setdebugText("Load 1");
 

@@ -3,6 +3,7 @@ using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using System;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
 public class SaveManager : MonoBehaviour
@@ -167,7 +168,14 @@ public class SaveManager : MonoBehaviour
             BinaryFormatter bf = new BinaryFormatter();
             FileStream fs = new FileStream(filepath, FileMode.Open, FileAccess.Read);
 
-            m_playerGameData = (Player_GameData)bf.Deserialize(fs);
+            try
+            {
+                m_playerGameData = (Player_GameData)bf.Deserialize(fs);
+            }
+            catch (SerializationException)
+            {
+                GPGSManager.instance.LoadFromCloud();
+            }
             fs.Close();
         }
         else
