@@ -641,8 +641,7 @@ public class MapManager : MonoBehaviour
     //Wood 도로
     public void road_wood(int index)
     {
-        // Wall counter is checked before the log; placing a wall resets only m_wallCount, so
-        // m_woodCount keeps rising and the next straight also becomes an obstacle.
+        // Wall counter is checked before the log, so a due wall takes the log's place.
         if (m_wallCount > m_wallMaxCount)
         {
             if (index == 0)
@@ -657,6 +656,7 @@ public class MapManager : MonoBehaviour
             {
                 m_roadR = mapRoad._Wall;
             }
+            m_woodCount = 0;
             m_wallCount = 0;
         }
         else

@@ -25,7 +25,7 @@ public class MapRoad : MonoBehaviour
             // shared map speed.
             transform.Translate(0, Time.deltaTime * -m_Speed * 15f, Time.deltaTime * m_Speed * -1f * GameManager.instance.m_mapSpeed);
 
-            if (transform.position.y <= 02.4)
+            if (transform.position.y <= m_originPosY)
             {
                 // Snaps to the exact road height so overshoot in the last frame does not leave the
                 // piece slightly sunk.

@@ -22,9 +22,7 @@ public class TutorialRoad : MonoBehaviour
             // Falls 15 times m_Speed units per second. The 15-unit spawn lift therefore lands in
             // about one second at speed 1.
             transform.Translate(0f, Time.deltaTime * -m_Speed * 15, Time.deltaTime * m_Speed * -1f * TutorialManager.instance.m_mapSpeed);
-            // The landing test uses the literal 2.4, so changing m_originPosY alone does not move
-            // it.
-            if (this.transform.position.y <= 2.4)
+            if (this.transform.position.y <= m_originPosY)
             {
                 transform.position = new Vector3(transform.position.x, m_originPosY, transform.position.z);
                 StartCoroutine(moving());

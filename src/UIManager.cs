@@ -260,12 +260,18 @@ public class UIManager : MonoBehaviour
     public GameObject m_ObjReviveCount;
     public GameObject m_ObjHeartSlow;
 
+    private Coroutine m_windLtoROff;
+    private Coroutine m_windRtoLOff;
+
     public void Wind_LtoR()
     {
         m_ObjWindLtoR.SetActive(true);
-        // Each call starts its own 2-second timer. Calling again within 2 seconds can hide the cue
-        // early, because the earlier timer is still running.
-        StartCoroutine(Wind_LtoROff());
+        // A new call restarts the 2-second timer, so the cue stays 2 seconds after the last gust.
+        if (m_windLtoROff != null)
+        {
+            StopCoroutine(m_windLtoROff);
+        }
+        m_windLtoROff = StartCoroutine(Wind_LtoROff());
     }
     IEnumerator Wind_LtoROff()
     {
@@ -276,7 +282,11 @@ public class UIManager : MonoBehaviour
     public void Wind_RtoL()
     {
         m_ObjWindRtoL.SetActive(true);
-        StartCoroutine(Wind_RtoLOff());
+        if (m_windRtoLOff != null)
+        {
+            StopCoroutine(m_windRtoLOff);
+        }
+        m_windRtoLOff = StartCoroutine(Wind_RtoLOff());
     }
     IEnumerator Wind_RtoLOff()
     {
