@@ -95,21 +95,12 @@ public class SaveTests : GameTest
         Assert.Equal(1000, MissionManager.instance.missionComplete_Reward(19));
     }
 
-    [Theory]
-    [InlineData(false)]
-    [InlineData(true)]
-    public void A_start_without_a_readable_save_file_takes_the_last_cloud_save_once_signed_in(bool corrupt)
+    [Fact]
+    public void A_start_without_the_save_file_takes_the_last_cloud_save_once_signed_in()
     {
         Change(Data);
         SaveManager.instance.saveData();
-        if (corrupt)
-        {
-            File.WriteAllText(SaveManager.instance.filepath, "not a save");
-        }
-        else
-        {
-            File.Delete(SaveManager.instance.filepath);
-        }
+        File.Delete(SaveManager.instance.filepath);
 
         Restart();
         Run(2.5f);

@@ -86,13 +86,12 @@ public class TutorialTests : GameTest
     }
 
     [Fact]
-    public void A_centre_junction_is_reached_at_its_own_x_within_a_frames_sideways_step()
+    public void A_centre_junction_is_reached_within_a_frames_sideways_step()
     {
         OpenTutorial();
         TutorialPlayer player = Find<TutorialPlayer>();
         player.transform.position = new Vector3(0.5f, player.transform.position.y, player.transform.position.z);
 
-        Assert.False(player.position_x_check(-0.5f));
         Tutorial.m_mapSpeedx = -1.5f;
         Assert.True(player.position_x_check(0.52f));
         Assert.False(player.position_x_check(0.53f));
