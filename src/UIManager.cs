@@ -54,7 +54,6 @@ public class UIManager : MonoBehaviour
         m_ObjScoreBoard.SetActive(false);
         m_ObjInGame.SetActive(false);
         m_Objstart.SetActive(false);
-        //#2
         m_ObjPlayerChoice.SetActive(false);
         m_ObjPlayerBuyConfirm.SetActive(false);
         m_ObjPlayerBuyFail.SetActive(false);
@@ -78,7 +77,6 @@ public class UIManager : MonoBehaviour
         // until playEnd reports true.
         if(Input.GetKeyDown(KeyCode.Escape))
         {
-            //#2
             if (m_ObjInGame.activeSelf.Equals(false))
             {
                 if (m_playerPopup.Equals(true))
@@ -475,7 +473,6 @@ public class UIManager : MonoBehaviour
     {
         m_TxMoney.text = money.ToString("N0");
     }
-    //#5
     public void money_show()
     {
         m_TxMoney_player.text = SaveManager.instance.m_playerGameData.HaveMoney.ToString("N0");
@@ -566,7 +563,6 @@ public class UIManager : MonoBehaviour
     /*
      * -----캐릭터 선택-----
      */
-    //#2
     public bool m_playerPopup;
     public bool m_playerbuyPopup;
     public GameObject m_ObjPlayerChoice;
@@ -633,8 +629,6 @@ public class UIManager : MonoBehaviour
     /// </summary>
     public void Player_number(int num)
     {
-        //#3
-
         m_selectedPlayerindex = num;
         if (SaveManager.instance.m_playerGameData.HaveCharacter[num].Equals(true))
         {
@@ -677,14 +671,12 @@ public class UIManager : MonoBehaviour
     public void playerChoiceOn(bool OnOff)
     {
         m_ObjPlayerChoice.SetActive(OnOff);
-        //#2
         m_playerPopup = OnOff;
     }
 
     public void CharacterBuyConfirmOn(bool OnOff)
     {
         m_ObjPlayerBuyConfirm.SetActive(OnOff);
-        //#2
         m_playerbuyPopup = OnOff;
     }
     public void Btn_Character_Buy()
@@ -724,7 +716,6 @@ public class UIManager : MonoBehaviour
     /*
      * -------맵 선택------
      */
-    //#5
     public GameObject m_ObjMapChoice;
     public GameObject m_ObjMapBuyConfirm;
 
@@ -830,7 +821,6 @@ public class UIManager : MonoBehaviour
     /*
      * --------맵, 캐릭터---------
      */
-    //#6
     public void text_loading()
     {
         for(int a = 0; a < m_TxLanguage.Length; a++)
