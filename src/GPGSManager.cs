@@ -303,11 +303,11 @@ public class GPGSManager : MonoBehaviour
         SavedGameMetadataUpdate updatedMetadata = builder.Build();
         savedGameClient.CommitUpdate(_data, updatedMetadata, _byte, OnSavedGameWritten);
     }
-    void OnSavedGameWritten(SavedGameRequestStatus _satus, ISavedGameMetadata _data)
+    void OnSavedGameWritten(SavedGameRequestStatus _status, ISavedGameMetadata _data)
     {
         onSaving = false;
 
-        if (_satus == SavedGameRequestStatus.Success)
+        if (_status == SavedGameRequestStatus.Success)
         {
             setdebugText("save Complete");
         }

@@ -69,7 +69,7 @@ public class GameManager : MonoBehaviour {
 
     #region Text
 
-    private string m_strDist0 = "m";
+    private string m_strMeter = "m";
     public statsData m_StatsData;
 
     #endregion
@@ -123,7 +123,7 @@ public class GameManager : MonoBehaviour {
     public int m_weatherParticleLarge = 200;
     public int m_weatherParticleTime = 50;
     private float m_weatherTime = 0;
-    private float m_weatherChancgeTime = 10;
+    private float m_weatherChangeTime = 10;
     private float m_weatherSpeed = 1f;
     #endregion
 
@@ -1307,7 +1307,7 @@ public class GameManager : MonoBehaviour {
 
     #region
     /// <summary>
-    /// Every m_weatherChancgeTime seconds the weather rolls again. Any rain or snow always returns
+    /// Every m_weatherChangeTime seconds the weather rolls again. Any rain or snow always returns
     /// to sunny on the next change. Otherwise values 0 and 7–9 give sunny (40%), and 1–6 pick a
     /// weather each at 10%.
     /// </summary>
@@ -1318,20 +1318,20 @@ public class GameManager : MonoBehaviour {
                 break;
             }
             m_weatherTime += Time.deltaTime;
-            if (m_weatherTime > m_weatherChancgeTime) {
+            if (m_weatherTime > m_weatherChangeTime) {
                 m_weatherTime = 0;
 
                 if (m_weather == weather.rainy_heavy || m_weather == weather.rainy_light || m_weather == weather.snow_heavy || m_weather == weather.snow_light) {
                     m_sensitive = 30f;
                     m_weatherSpeed = 1f;
-                    m_weatherChancgeTime = 10;
+                    m_weatherChangeTime = 10;
                     weatherObj_check(0);
                     SoundManager_wire.instance.StopSound(21);
                     m_weather = weather.sunny;
                 }
                 else {
                     int t_ran = Random.Range(0, 10);
-                    object[] txt = new object[2];
+                    object[] t_particle = new object[2];
                     switch (t_ran) {
                         case 0:
                         case 7:
@@ -1339,7 +1339,7 @@ public class GameManager : MonoBehaviour {
                         case 9:
                             m_sensitive = 30f;
                             m_weatherSpeed = 1f;
-                            m_weatherChancgeTime = 10;
+                            m_weatherChangeTime = 10;
                             weatherObj_check(0);
                             // 7–9 are folded into 0 so the cast to weather lands on sunny.
                             t_ran = 0; // sunny
@@ -1349,53 +1349,53 @@ public class GameManager : MonoBehaviour {
                             m_weatherSpeed = 0.98f;
                             // Rain and snow last 30 s before the forced return to sunny. Sunny and
                             // the other options roll again after 10 s.
-                            m_weatherChancgeTime = 30f;
+                            m_weatherChangeTime = 30f;
                             weatherObj_check(1);
-                            txt[0] = m_weatherParticleSmall;
-                            txt[1] = m_weatherParticleTime;
+                            t_particle[0] = m_weatherParticleSmall;
+                            t_particle[1] = m_weatherParticleTime;
                             // Particle count and time are passed as a two-element array, because
                             // SendMessage carries a single argument.
-                            m_ObjWeather[1].SendMessage("WeatherStart", txt, SendMessageOptions.DontRequireReceiver);
+                            m_ObjWeather[1].SendMessage("WeatherStart", t_particle, SendMessageOptions.DontRequireReceiver);
                             SoundManager_wire.instance.PlaySound(21);
                             break;
                         case 2:
                             m_sensitive = 34f;
                             m_weatherSpeed = 0.97f;
-                            m_weatherChancgeTime = 30f;
+                            m_weatherChangeTime = 30f;
                             weatherObj_check(1);
-                            txt[0] = m_weatherParticleLarge;
-                            txt[1] = m_weatherParticleTime;
-                            m_ObjWeather[1].SendMessage("WeatherStart", txt, SendMessageOptions.DontRequireReceiver);
+                            t_particle[0] = m_weatherParticleLarge;
+                            t_particle[1] = m_weatherParticleTime;
+                            m_ObjWeather[1].SendMessage("WeatherStart", t_particle, SendMessageOptions.DontRequireReceiver);
                             SoundManager_wire.instance.PlaySound(21);
                             break;
                         case 3:
                             m_sensitive = 33f;
                             m_weatherSpeed = 0.96f;
-                            m_weatherChancgeTime = 30f;
+                            m_weatherChangeTime = 30f;
                             weatherObj_check(2);
-                            txt[0] = m_weatherParticleSmall;
-                            txt[1] = m_weatherParticleTime;
-                            m_ObjWeather[2].SendMessage("WeatherStart", txt, SendMessageOptions.DontRequireReceiver);
+                            t_particle[0] = m_weatherParticleSmall;
+                            t_particle[1] = m_weatherParticleTime;
+                            m_ObjWeather[2].SendMessage("WeatherStart", t_particle, SendMessageOptions.DontRequireReceiver);
                             break;
                         case 4:
                             m_sensitive = 35f;
                             m_weatherSpeed = 0.95f;
-                            m_weatherChancgeTime = 30f;
+                            m_weatherChangeTime = 30f;
                             weatherObj_check(2);
-                            txt[0] = m_weatherParticleLarge;
-                            txt[1] = m_weatherParticleTime;
-                            m_ObjWeather[2].SendMessage("WeatherStart", txt, SendMessageOptions.DontRequireReceiver);
+                            t_particle[0] = m_weatherParticleLarge;
+                            t_particle[1] = m_weatherParticleTime;
+                            m_ObjWeather[2].SendMessage("WeatherStart", t_particle, SendMessageOptions.DontRequireReceiver);
                             break;
                         case 5:
                             m_sensitive = 31f;
                             m_weatherSpeed = 0.99f;
-                            m_weatherChancgeTime = 10;
+                            m_weatherChangeTime = 10;
                             weatherObj_check(0);
                             break;
                         case 6:
                             m_sensitive = 31f;
                             m_weatherSpeed = 0.99f;
-                            m_weatherChancgeTime = 10;
+                            m_weatherChangeTime = 10;
                             weatherObj_check(0);
                             break;
                     }
@@ -1519,7 +1519,7 @@ public class GameManager : MonoBehaviour {
                 m_reviveOn = true; // 일정 이상 플레이 시 true
             }
 
-            UIManager.instance.m_TxDist.text = m_StatsData.stats[2].ToString("N2") + m_strDist0;
+            UIManager.instance.m_TxDist.text = m_StatsData.stats[2].ToString("N2") + m_strMeter;
 
 
 

@@ -243,29 +243,29 @@ public class TutorialManager : MonoBehaviour
                     angle = 0;
                     m_checkMove = true;
                 }
-                float angle1;
-                float angle2;
+                float slowAngle;
+                float stopAngle;
                 // The band edges depend on the current state. From center, a 10-degree tilt
                 // already counts as stop (at least 9.5). From slowL it stays slow until 10.5.
                 if (m_playerState == play_state.center || m_playerState == play_state.stopR)
                 {
-                    angle1 = 4.5f;
-                    angle2 = 9.5f;
+                    slowAngle = 4.5f;
+                    stopAngle = 9.5f;
                 }
                 else if (m_playerState == play_state.slowL || m_playerState == play_state.slowR)
                 {
-                    angle1 = 4.5f;
-                    angle2 = 10.5f;
+                    slowAngle = 4.5f;
+                    stopAngle = 10.5f;
                 }
                 else
                 {
 
-                    angle1 = 5.5f;
-                    angle2 = 10.5f;
+                    slowAngle = 5.5f;
+                    stopAngle = 10.5f;
                 }
                 // Angles at or beyond ±20 match no branch, so the state and speeds stay as they
                 // were last frame.
-                if (angle < angle1 && angle > -angle1) //center
+                if (angle < slowAngle && angle > -slowAngle) //center
                 {
 
                     m_playerState = play_state.center;
@@ -287,7 +287,7 @@ public class TutorialManager : MonoBehaviour
                         animator_check(true, false, false);
                     }
                 }
-                else if (angle >= angle1 && angle < angle2) //left
+                else if (angle >= slowAngle && angle < stopAngle) //left
                 {
                     // The left practice counts only when check_left sets the flag one second
                     // later.
@@ -304,7 +304,7 @@ public class TutorialManager : MonoBehaviour
                     mapSpeed_set(m_mapSpeedNormal * 0.5f, true);
                     m_tutorialUI.turboFreezeOnOff(true);
                 }
-                else if (angle <= -angle1 && angle > -angle2) //right
+                else if (angle <= -slowAngle && angle > -stopAngle) //right
                 {
                     if (m_checkRight.Equals(false))
                     {
@@ -318,7 +318,7 @@ public class TutorialManager : MonoBehaviour
                     m_tutorialUI.turboFreezeOnOff(true);
 
                 }
-                else if (angle >= angle2 && angle < 20) // left stop
+                else if (angle >= stopAngle && angle < 20) // left stop
                 {
                     m_playerState = play_state.stopL;
                     animator_check(false, false, true);
@@ -326,7 +326,7 @@ public class TutorialManager : MonoBehaviour
                     mapSpeed_set(0f, true);
                     m_tutorialUI.turboFreezeOnOff(true);
                 }
-                else if (angle <= -angle2 && angle > -20) // right stop
+                else if (angle <= -stopAngle && angle > -20) // right stop
                 {
                     m_playerState = play_state.stopR;
                     animator_check(false, true, true);
