@@ -1656,8 +1656,8 @@ public class GameManager : MonoBehaviour {
             turboGage_check();
         }
 
-        if (m_playHeart > 100f) {
-            m_playHeart = 100f;
+        if (m_playHeart > m_playHeart_base) {
+            m_playHeart = m_playHeart_base;
         }
     }
 

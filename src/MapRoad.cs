@@ -9,7 +9,7 @@ using UnityEngine;
 public class MapRoad : MonoBehaviour
 {
     public float m_Speed = 1.0f;
-    public float m_originPosY = 02.4f;
+    public float m_originPosY = 2.4f;
 
     private void OnEnable()
     {

@@ -255,7 +255,7 @@ public class MenuManager : MonoBehaviour
             result = 0;
         }else
         {
-            result = (float)stats / (float)igoal;
+            result = (float)stats / igoal;
         }
 
         m_ImgGoalList[goalNumber].fillAmount = result;                          //이미지 진행상황 채우기

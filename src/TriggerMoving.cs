@@ -25,8 +25,7 @@ public class TriggerMoving : MonoBehaviour
 
     private void OnEnable()
     {
-        bool Use = gameObject.activeSelf;
-        if (Use.Equals(false)) {
+        if (gameObject.activeSelf.Equals(false)) {
             return;
         }
         StartCoroutine(moving());

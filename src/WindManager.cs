@@ -126,8 +126,7 @@ public class WindManager : MonoBehaviour
 		// 0.15 in one step.
 		m_wind += m_r;
 
-		float a = m_wind + m_winditem[0] + m_winditem[1] + m_winditem[2];
-		return a;
+		return m_wind + m_winditem[0] + m_winditem[1] + m_winditem[2];
 	}
 
 	/// <summary>
