@@ -10,16 +10,16 @@ public class Player : MonoBehaviour
     play_state[] m_playstate = new play_state[2];
     play_state[] m_playstate3 = new play_state[3];
 
-    void state_check(play_state first, play_state seconds)
+    void state_check(play_state first, play_state second)
     {
         m_playstate[0] = first;
-        m_playstate[1] = seconds;
+        m_playstate[1] = second;
     }
 
-    void state_check(play_state first, play_state seconds, play_state third)
+    void state_check(play_state first, play_state second, play_state third)
     {
         m_playstate3[0] = first;
-        m_playstate3[1] = seconds;
+        m_playstate3[1] = second;
         m_playstate3[2] = third;
     }
 
